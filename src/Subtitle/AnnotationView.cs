@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Reflection;
 using System.IO;
-using Localization;
 using StudentLocalization;
 using System.Diagnostics;
 
