@@ -186,10 +186,10 @@ namespace Subtitle {
         // digit. Overwrite mode lets digits replace in place.
         txtStart.Mask = "00:00:00,000";
         longTimetoString(anno.StartPos);
-        txtStart.Text = longTimetoString(anno.StartPos);
         txtStart.PromptChar = Convert.ToChar("0");
         txtStart.AllowPromptAsInput = true;
         txtStart.InsertKeyMode = InsertKeyMode.Overwrite;
+        txtStart.Text = longTimetoString(anno.StartPos);
         txtStart.KeyUp += new KeyEventHandler(timeInput_KeyUp);
 
         txtEnd = new MaskedTextBox();
@@ -238,17 +238,10 @@ namespace Subtitle {
 
     /// <summary>
     /// This follows an unshifted Enter handled in txtText_KeyDown, which runs first for every key
-    /// and resets the flag. The key press is swallowed so no line break goes in, and the last
-    /// character of what is left is removed.
+    /// and resets the flag. The key press is swallowed so no line break goes in.
     /// </summary>
     void txtText_KeyPress(object sender, KeyPressEventArgs e) {
       if (last_key_was_enter && !shift_is_down) {
-        string text = "";
-        int Length = txtText.TextLength;
-        if (Length > 0) {
-          text = txtText.Text.Substring(0, Length - 1);
-        }
-        txtText.Text = text;
         e.Handled = true;
         shift_is_down = false;
       }
@@ -523,7 +516,7 @@ namespace Subtitle {
       System.Globalization.NumberFormatInfo ni = new System.Globalization.NumberFormatInfo();
       ni.NumberDecimalDigits = 0;
 
-      string ret = (t.Hours > 0 ? t.Hours.ToString(ni) + ":" : "00:") +
+      string ret = (t.Hours > 9 ? t.Hours.ToString(ni) + ":" : t.Hours > 0 ? "0" + t.Hours.ToString(ni) + ":" : "00:") +
                    (t.Minutes > 9 ? t.Minutes.ToString(ni) + ":" : t.Minutes > 0 ? "0" + t.Minutes.ToString(ni) + ":" : "00:") +
                    (t.Seconds > 9 ? t.Seconds.ToString(ni) : t.Seconds > 0 ? "0" + t.Seconds.ToString(ni) + "," : "00,") +
                    (t.Milliseconds > 99 ? t.Milliseconds.ToString(ni) : t.Milliseconds > 9 ? "0" + t.Milliseconds.ToString(ni) : t.Milliseconds > 0 ? "00" + t.Milliseconds.ToString(ni) : "000");
