@@ -197,8 +197,7 @@ namespace SubtitleForm
 			//init localizations
 			LOCAL.Init("StudyLocalization", System.Windows.Forms.Application.StartupPath);
 
-            // LoadLocalizations blanks txtSeparator and lblFont, so both are filled after this
-            // call.
+            // LoadLocalizations leaves txtSeparator and lblFont alone; both are filled below.
             CultureChanged(m_Model.Culture);
 
 			//show form, no sizing smaller than this
@@ -1317,13 +1316,11 @@ namespace SubtitleForm
 			
             //options - font
 			gbFont.Text = LOCAL.GetString("gbFontText", "Current font");
-			lblFont.Text = "";
 			btnFont.Text = LOCAL.GetString("btnSelectFontText", "Select font");
 
 			//options - separator
 			gbSeparator.Text = LOCAL.GetString("gbSeparatorText", "Text file import");
 			lblSeparator.Text = LOCAL.GetString("lblSeparatorText", "Characters that separate subtitles within text files");
-			txtSeparator.Text = "";         
         }
 
 		/// <summary>
