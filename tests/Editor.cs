@@ -37,7 +37,7 @@ class Editor : IDisposable
     public Editor(string a_Culture, params NCommon.IPlayerAnnotation[] a_Annotations)
     {
         Player.Annotations.AddRange(a_Annotations);
-        Client = new Client(Player, new Point(0, 0), a_Culture);
+        Client = new Client(Player, new Point(30, 40), a_Culture);
         Client.m_eSubtitlesReady += delegate (List<NCommon.IPlayerAnnotation> a_List) { Ready.Add(a_List); if (Forward) Player.SetSubtitleAnnotations(a_List); };
         Client.m_eDisposed += delegate { Disposed = true; };
         Pump(100);

@@ -27,7 +27,8 @@ public class JobTests : EditorTests
             Assert.NotNull(e.Rows[1].Image);
             Assert.Equal(5000, Time(e.Rows[1].View.txtStart));
             Assert.Equal(7000, Time(e.Rows[1].View.txtEnd));
-            Assert.Equal(new Point(0, 0), e.View.Location);
+            Assert.Equal(new Point(30, 40), e.View.Location);
+            Assert.True(e.View.Visible);
         }
         Assert.Throws<ArgumentNullException>(() => new Client(null, Point.Empty, "en"));
         Assert.Throws<ArgumentNullException>(() => new Client(new StandInPlayer(), Point.Empty, null));

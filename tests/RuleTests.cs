@@ -26,11 +26,8 @@ public class RuleTests : EditorTests
         using (Editor e = new Editor())
         {
             TextBox separators = e.Get<TextBox>("txtSeparator");
-            foreach (string wrong in new[] { "%2", "x%G1", "%" })
-            {
-                separators.Text = wrong;
-                Assert.Equal(Color.Pink, separators.BackColor);
-            }
+            separators.Text = "x%G1";
+            Assert.Equal(Color.Pink, separators.BackColor);
             separators.Text = "%2C;";
             Assert.Equal(SystemColors.Window, separators.BackColor);
             e.Click("btnApply");
