@@ -57,16 +57,17 @@ namespace Stubs
 
         public void PlayerStop()
         {
+            long position;
             lock (m_Lock)
             {
                 if (m_Timer == null)
                     return;
                 m_Timer.Dispose();
                 m_Timer = null;
-                m_Start += m_Clock.ElapsedMilliseconds;
+                position = m_Start += m_Clock.ElapsedMilliseconds;
                 m_Clock.Reset();
             }
-            Console.WriteLine("Player: stop at " + m_Start);
+            Console.WriteLine("Player: stop at " + position);
         }
 
         void Tick()
