@@ -8,6 +8,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using CMCCommon;
@@ -41,6 +42,27 @@ class Editor : IDisposable
         Client.m_eSubtitlesReady += delegate (List<NCommon.IPlayerAnnotation> a_List) { Ready.Add(a_List); if (Forward) Player.SetSubtitleAnnotations(a_List); };
         Client.m_eDisposed += delegate { Disposed = true; };
         Pump(100);
+    }
+
+    [DllImport("libX11.so.6")]
+    static extern IntPtr XOpenDisplay(IntPtr a_Name);
+
+    static bool s_Waited;
+
+    /// <summary>
+    /// Once a run, waits up to 10 s for the X display to take a connection, and keeps it open,
+    /// before Windows Forms opens its own: Mono's Windows Forms fails for the whole run when its
+    /// first try does.
+    /// </summary>
+    public static void WaitForDisplay()
+    {
+        for (int i = 0; !s_Waited && i < 100; i++)
+        {
+            s_Waited = XOpenDisplay(IntPtr.Zero) != IntPtr.Zero;
+            if (!s_Waited)
+                Thread.Sleep(100);
+        }
+        s_Waited = true;
     }
 
     public static void ClearSettings()
@@ -168,6 +190,7 @@ public abstract class EditorTests : IDisposable
 
     protected EditorTests()
     {
+        Editor.WaitForDisplay();
         Directory.CreateDirectory(Folder);
         // Mono's file dialogs start on the desktop when no folder is stored, and refuse to open
         // while it is missing.
