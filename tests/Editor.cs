@@ -56,13 +56,11 @@ class Editor : IDisposable
     /// </summary>
     public static void WaitForDisplay()
     {
-        for (int i = 0; !s_Waited && i < 100; i++)
-        {
-            s_Waited = XOpenDisplay(IntPtr.Zero) != IntPtr.Zero;
-            if (!s_Waited)
-                Thread.Sleep(100);
-        }
+        if (s_Waited)
+            return;
         s_Waited = true;
+        for (int i = 0; i < 100 && XOpenDisplay(IntPtr.Zero) == IntPtr.Zero; i++)
+            Thread.Sleep(100);
     }
 
     public static void ClearSettings()
