@@ -92,6 +92,18 @@ class Editor : IDisposable
         Pump();
     }
 
+    /// <summary>
+    /// A key as the window system delivers it: WM_KEYDOWN and WM_KEYUP through the control's
+    /// WndProc, so the control also carries the key out itself unless it was marked handled.
+    /// </summary>
+    public static void KeyMessage(Control a_Control, Keys a_Key)
+    {
+        MethodInfo wndProc = a_Control.GetType().GetMethod("WndProc", Private);
+        foreach (int message in new[] { 0x100, 0x101 })
+            wndProc.Invoke(a_Control, new object[] { Message.Create(a_Control.Handle, message, (IntPtr)a_Key, IntPtr.Zero) });
+        Pump();
+    }
+
     public static void Raise(Control a_Control, string a_Method, EventArgs a_Args)
     {
         typeof(Control).GetMethod(a_Method, Private).Invoke(a_Control, new object[] { a_Args });

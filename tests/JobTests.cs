@@ -62,7 +62,7 @@ public class JobTests : EditorTests
             Assert.Equal(new[] { "Hello world", "" }, e.Texts);
             e.Rows[1].View.txtText.Text = "again";
             first.SelectionStart = first.TextLength;
-            Editor.Key(first, Keys.Delete);
+            Editor.KeyMessage(first, Keys.Delete);
             Assert.Equal(new[] { "Hello worldagain" }, e.Texts);
         }
     }

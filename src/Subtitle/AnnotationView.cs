@@ -252,6 +252,7 @@ namespace Subtitle {
     /// ContentChanged is raised for every key, arrows included. Keys that leave the row are passed
     /// on: Enter without Shift, Back or Left at the start, Delete or Right at the end, and Up and
     /// Down. Back, Delete and Left send the whole text; Right, Up and Down send an empty string.
+    /// A Delete passed on is marked handled, so the text box does not delete again in the joined text.
     /// </summary>
     private void txtText_KeyDown(object sender, KeyEventArgs e) {
 
@@ -287,6 +288,7 @@ namespace Subtitle {
           text = txtText.Text;
           if (txtText.SelectionStart == txtText.TextLength) {
             Delegate_KeyDown_Handler(e.KeyCode, text, anno);
+            e.Handled = true;
           }
           break;
         case Keys.Up:
