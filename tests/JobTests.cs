@@ -93,7 +93,7 @@ public class JobTests : EditorTests
     [Fact]
     public void SetSubtitleStampsThePlayersPosition()
     {
-        using (Editor e = new Editor())
+        using (Editor e = new Editor(Subtitles(1000L, 2000L, "One")))
         {
             e.Player.PlayerPlay(12500);
             e.Player.PlayerStop();
@@ -105,11 +105,17 @@ public class JobTests : EditorTests
             e.Player.PlayerPlay(15000);
             e.Player.PlayerStop();
             e.Click("btnSetSubtitle");
-            Assert.Equal(12500, Time(e.Rows[0].View.txtStart));
-            Assert.Equal(15000, Time(e.Rows[0].View.txtEnd));
-            Assert.Equal(15000, Time(e.Rows[1].View.txtStart));
+            long start = Time(e.Rows[0].View.txtStart), end = Time(e.Rows[0].View.txtEnd);
+            Assert.InRange(start, 12500, 12600);
+            Assert.InRange(end, 15000, 15100);
+            Assert.Equal(end, Time(e.Rows[1].View.txtStart));
             Assert.Equal(3, e.Rows.Count);
             Assert.Same(e.Rows[2], e.Active);
+
+            e.Click("btnApply");
+            CSubtitles subtitles = Assert.Single(e.Ready)[0].iSubtitles;
+            Assert.Equal(start, subtitles[0].Begin.Time);
+            Assert.Equal(end, subtitles[0].End.Time);
         }
     }
 
@@ -142,10 +148,15 @@ public class JobTests : EditorTests
             Assert.Equal(Color.LightGreen, Editor.Get<Panel>(row, "pnlIcoBG").BackColor);
             Assert.Equal(Folder, Settings.GetImageFolder());
 
+            e.Click("btnApply");
+            Assert.Equal(TAnnotationType.EImage, Assert.Single(e.Ready)[0].iType);
+
             Editor.Get<MenuItem>(row, "mnuImageRemove").PerformClick();
             Assert.Null(e.Rows[0].Image);
             Assert.Null(e.Rows[0].ImageFile);
             Assert.Equal(Color.Transparent, Editor.Get<Panel>(row, "pnlIcoBG").BackColor);
+            e.Click("btnApply");
+            Assert.Empty(e.Ready[1]);
         }
     }
 

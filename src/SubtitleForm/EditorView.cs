@@ -341,6 +341,7 @@ namespace SubtitleForm
 			//take current position and set it to start
 			anno.View.txtStart.Focus();			
 			anno.View.txtStart.Text = anno.View.longTimetoString(position);			
+			m_SavingNeeded = true;
 						
 			if (anno.Index > 0)
 			{	//set end time of the previous annotation to current position
@@ -772,6 +773,7 @@ namespace SubtitleForm
 		private void view_Delegate_RemoveImage_Handler(Annotation anno)
 		{	//remove image
 			WriteStatus(LOCAL.GetString("statusImageRemoved", "Image removed"), false, true);
+			m_SavingNeeded = true;
 		}
 
 		/// <summary>
