@@ -70,7 +70,7 @@ class Editor : IDisposable
 
     public EditorView View { get { return Client.View; } }
 
-    public T Get<T>(string a_Name) { return (T)typeof(EditorView).GetField(a_Name, Private).GetValue(View); }
+    public T Get<T>(string a_Name) { return Get<T>(View, a_Name); }
 
     public static T Get<T>(object a_Object, string a_Name) { return (T)a_Object.GetType().GetField(a_Name, Private).GetValue(a_Object); }
 
