@@ -80,6 +80,7 @@ public class JobTests : EditorTests
             row.txtStart.Text = "00:00:01,250";
             Editor.Key(row.txtStart, Keys.Add);
             Assert.Equal(2250, Time(row.txtStart));
+            Assert.Equal("00:00:15,500", row.longTimetoString(15500));
             Editor.Key(row.txtEnd, Keys.Add);
             Assert.Equal(1000, Time(row.txtEnd));
             Assert.Same(active, row.picPlay.Image);

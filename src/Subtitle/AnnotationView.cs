@@ -520,7 +520,7 @@ namespace Subtitle {
 
       string ret = (t.Hours > 9 ? t.Hours.ToString(ni) + ":" : t.Hours > 0 ? "0" + t.Hours.ToString(ni) + ":" : "00:") +
                    (t.Minutes > 9 ? t.Minutes.ToString(ni) + ":" : t.Minutes > 0 ? "0" + t.Minutes.ToString(ni) + ":" : "00:") +
-                   (t.Seconds > 9 ? t.Seconds.ToString(ni) : t.Seconds > 0 ? "0" + t.Seconds.ToString(ni) + "," : "00,") +
+                   (t.Seconds > 9 ? t.Seconds.ToString(ni) + "," : t.Seconds > 0 ? "0" + t.Seconds.ToString(ni) + "," : "00,") +
                    (t.Milliseconds > 99 ? t.Milliseconds.ToString(ni) : t.Milliseconds > 9 ? "0" + t.Milliseconds.ToString(ni) : t.Milliseconds > 0 ? "00" + t.Milliseconds.ToString(ni) : "000");
       return ret;
     }
