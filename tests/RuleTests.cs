@@ -63,7 +63,7 @@ public class RuleTests : EditorTests
     }
 
     [Fact]
-    public void InvalidSeparatorsAreNotStoredWhenTheUserAnswersYes()
+    public void InvalidSeparatorsAreNeverStored()
     {
         using (Editor e = new Editor())
         {
@@ -76,7 +76,9 @@ public class RuleTests : EditorTests
             e.Get<TextBox>("txtSeparator").Text = "%Y";
             Editor.AnswerButton("No");
             e.Click("btnApply");
-            Assert.Equal("%Y", Settings.GetSeparatorString());
+            Assert.Null(Settings.GetSeparatorString());
+            Assert.Single(e.Ready);
+            Assert.True(e.Client.HasChanged);
         }
     }
 

@@ -1055,9 +1055,14 @@ namespace SubtitleForm
 		    if (VerifyDelimiterInput() == false)
 		    {	//unacceptable separator charactes
 			    // Yes keeps the previously stored separators and m_Delimeters, and saving goes on.
+			    // No stops saving, so nothing is stored or handed on.
 			    if (ShowDelimeterError() == DialogResult.Yes)
 			    {	//start saving changes without saving separator characters
 				    canceled = true;
+			    }
+			    else
+			    {
+				    return;
 			    }
 		    }
 	 		if (!canceled)
