@@ -551,8 +551,11 @@ namespace Subtitle {
           txtStart.Dispose();
           txtEnd.Dispose();
           chkSelect.Dispose();
+          picIco.Image.Dispose();
           picIco.Dispose();
           picPlay.Dispose();
+          picPlayActive.Dispose();
+          picPlayDisabled.Dispose();
           ttip.Dispose();
           pnlIcoBG.Dispose();
           // Detaching removes the row from its parent's Controls before disposal. Clearing Tag

@@ -141,6 +141,7 @@ namespace Subtitle {
       try {
         key = Registry.CurrentUser.OpenSubKey(REGISTRY_ROOTKEY, false);
         string name = (string)key.GetValue(REGISTRY_FIELD_FONTFAMILY);
+        key.Close();
         key = Registry.CurrentUser.OpenSubKey(REGISTRY_ROOTKEY, false);
         float size = float.Parse(key.GetValue(REGISTRY_FIELD_FONTSIZE).ToString());
         key.Close();
