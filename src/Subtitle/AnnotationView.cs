@@ -161,7 +161,7 @@ namespace Subtitle {
         picIco.Parent = pnlIcoBG;
         // The icon must be embedded. Without it the resource stream is null and the Bitmap
         // constructor throws.
-        picIco.Image = new Bitmap(GetObfuscatedResource("InsertPictureHS.png"));
+        picIco.Image = new Bitmap(GetEmbeddedResource("InsertPictureHS.png"));
         picIco.SizeMode = PictureBoxSizeMode.AutoSize;
         // AutoSize above has already sized the picture to the icon, so this centers it in the 22
         // pixel cell.
@@ -211,7 +211,7 @@ namespace Subtitle {
         picPlay = new PictureBox();
         pnlBG.Controls.Add(picPlay);
         picPlay.Parent = pnlBG;
-        picPlayActive = new Bitmap(GetObfuscatedResource("PlayHS.png"));
+        picPlayActive = new Bitmap(GetEmbeddedResource("PlayHS.png"));
         picPlayDisabled = MakeGrayscale(picPlayActive);
         picPlay.Image = picPlayDisabled;
         picPlay.SizeMode = PictureBoxSizeMode.AutoSize;
@@ -462,7 +462,7 @@ namespace Subtitle {
     }
 
     // ##### aux. functions #####
-    private Stream GetObfuscatedResource(string a_ResourceName) {
+    private Stream GetEmbeddedResource(string a_ResourceName) {
       // Manifest names carry a namespace prefix, so a suffix match is used. The first match wins,
       // and null means none was found.
       string[] names = Assembly.GetExecutingAssembly().GetManifestResourceNames();

@@ -124,16 +124,16 @@ namespace SubtitleForm
 
 			//set 1 page button size and position
 			btnAddFileText.Location = new Point(10, 30);
-			btnAddFileText.Image = new Bitmap(GetObfuscatedResource("openHS.png"));
+			btnAddFileText.Image = new Bitmap(GetEmbeddedResource("openHS.png"));
 			btnAddFileText.Width = 40;
 			
 			btnClearSelected.Width = 40;
 			btnClearSelected.Location = new Point(btnAddFileText.Left + btnAddFileText.Width + 45, btnAddFileText.Top);
-			btnClearSelected.Image = new Bitmap(GetObfuscatedResource("DocumentHS.png"));
+			btnClearSelected.Image = new Bitmap(GetEmbeddedResource("DocumentHS.png"));
 
 			btnDelete.Width = btnClearSelected.Width;
 			btnDelete.Location = new Point(btnClearSelected.Left + btnClearSelected.Width, btnClearSelected.Top);
-			btnDelete.Image = new Bitmap(GetObfuscatedResource("DeleteHS.png"));
+			btnDelete.Image = new Bitmap(GetEmbeddedResource("DeleteHS.png"));
 
 			btnSetSubtitle.Width = 150;
 			btnSetSubtitle.Location = new Point(btnSetSubtitle.Parent.Width - CONSTANT.COLWIDTH_DURATION - CONSTANT.COLWIDTH_PLAY - CONSTANT.COLWIDTH_START - 3, btnAddFileText.Top);
@@ -143,7 +143,7 @@ namespace SubtitleForm
 
 			btnSaveFileText.Location = new Point(50, 30);
 			btnSaveFileText.Width = 40;
-			btnSaveFileText.Image = new Bitmap(GetObfuscatedResource("saveHS.png"));
+			btnSaveFileText.Image = new Bitmap(GetEmbeddedResource("saveHS.png"));
 			btnSaveFileText.Text = "";
 
 			//set 1 page labelpanel size and position
@@ -1016,7 +1016,7 @@ namespace SubtitleForm
 		/// Returns the first embedded resource whose name ends with the given file name, or null
 		/// when none does.
 		/// </summary>
-		private Stream GetObfuscatedResource(string a_ResourceName)
+		private Stream GetEmbeddedResource(string a_ResourceName)
 		{	//load embedded resource file from application dll
 			string[] resNames = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceNames();
 			for (int i = 0; i < resNames.Length; i++)
