@@ -14,7 +14,7 @@ namespace Subtitle {
     private Size m_size;
     private int m_index;
     private Image m_image;
-    private AnnotationView m_annotatationview;
+    private AnnotationView m_annotationview;
     private FileInfo m_imagefile;
     private string m_Culture;
     private IPlayerAnnotation m_PlayerAnnotation;
@@ -33,7 +33,7 @@ namespace Subtitle {
     public long Duration { get { return m_Duration; } set { m_Duration = value; } }
     public Size Size { get { return m_size; } set { m_size = value; } }
     public Image Image { get { return m_image; } set { m_image = value; } }
-    public AnnotationView View { get { return m_annotatationview; } set { m_annotatationview = value; } }
+    public AnnotationView View { get { return m_annotationview; } set { m_annotationview = value; } }
     public string Text { get { return m_text; } set { m_text = value; } }
     public string Rtf { get { return m_rtf; } set { m_rtf = value; } }
     public int Index { get { return m_index; } set { m_index = value; } }

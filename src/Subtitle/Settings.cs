@@ -15,7 +15,7 @@ namespace Subtitle {
     private const string REGISTRY_FIELD_SEPARATOR = "SeparatorString";
     private const string REGISTRY_FIELD_FONTFAMILY = "FontFamily";
     private const string REGISTRY_FIELD_FONTSIZE = "FontSize";
-    private const string REGISTRY_FIELD_SUBTITLEFODLER = "SubtitleFolder";
+    private const string REGISTRY_FIELD_SUBTITLEFOLDER = "SubtitleFolder";
     private const string REGISTRY_FIELD_IMAGEFOLDER = "ImageFolder";
 
     private static string REGISTRY_ROOTKEY
@@ -42,7 +42,7 @@ namespace Subtitle {
       RegistryKey key = null;
       try {
         key = Registry.CurrentUser.CreateSubKey(REGISTRY_ROOTKEY);
-        key.SetValue(REGISTRY_FIELD_SUBTITLEFODLER, a_Folder);
+        key.SetValue(REGISTRY_FIELD_SUBTITLEFOLDER, a_Folder);
         key.Close();
         return true;
       } catch {
@@ -74,7 +74,7 @@ namespace Subtitle {
         key = Registry.CurrentUser.OpenSubKey(REGISTRY_ROOTKEY, false);
         // A missing subkey makes key null and lands in the catch, giving "". A missing value
         // returns null, so callers must handle both "" and null.
-        string fld = (string)key.GetValue(REGISTRY_FIELD_SUBTITLEFODLER);
+        string fld = (string)key.GetValue(REGISTRY_FIELD_SUBTITLEFOLDER);
         key.Close();
         return fld;
       } catch {

@@ -76,7 +76,7 @@ namespace SubtitleForm
         /// <summary>
         /// The applied separator list used for import; txtSeparator may hold unsaved edits.
         /// </summary>
-        private string m_Delimeters = "";
+        private string m_Delimiters = "";
 
         /// <summary>
         /// Constructor
@@ -207,12 +207,12 @@ namespace SubtitleForm
 			CreateStartupAnnotation();
 
 			//get separator list from settings
-			m_Delimeters = Settings.GetSeparatorString();
-			if (m_Delimeters == null)
+			m_Delimiters = Settings.GetSeparatorString();
+			if (m_Delimiters == null)
 			{	//if null, use default separator list
-				m_Delimeters = CONSTANT.DefaultSeparators;
+				m_Delimiters = CONSTANT.DefaultSeparators;
 			}
-			txtSeparator.Text = m_Delimeters;
+			txtSeparator.Text = m_Delimiters;
 			// Hooked after the text is set, so filling the box does not set m_SavingNeeded.
 			txtSeparator.TextChanged += new EventHandler(txtSeparator_TextChanged);			
 
@@ -1054,9 +1054,9 @@ namespace SubtitleForm
 		    m_Model.m_PlayerInterface.PlayerStop();
 		    if (VerifyDelimiterInput() == false)
 		    {	//unacceptable separator charactes
-			    // Yes keeps the previously stored separators and m_Delimeters, and saving goes on.
+			    // Yes keeps the previously stored separators and m_Delimiters, and saving goes on.
 			    // No stops saving, so nothing is stored or handed on.
-			    if (ShowDelimeterError() == DialogResult.Yes)
+			    if (ShowDelimiterError() == DialogResult.Yes)
 			    {	//start saving changes without saving separator characters
 				    canceled = true;
 			    }
@@ -1068,7 +1068,7 @@ namespace SubtitleForm
 	 		if (!canceled)
 		    {	//save new separator list settings to registry
 			    Settings.SaveSeparatorString(txtSeparator.Text);
-			    m_Delimeters = txtSeparator.Text;
+			    m_Delimiters = txtSeparator.Text;
 		    }
 
             Settings.SaveFont(this.m_SelectedFont);
@@ -1188,7 +1188,7 @@ namespace SubtitleForm
 		    return (hour * 3600 + minute * 60 + second) * 1000 + millisecond;
 		}
 
-		private DialogResult ShowDelimeterError()
+		private DialogResult ShowDelimiterError()
 		{	//show illegal character message
 			return MessageBox.Show(LOCAL.GetString("dlgUnacceptableChars", "There are unacceptable separator characters! Would you like to continue without saving separator characters?"), LOCAL.GetString("dlgInvalidInput", "Invalid input"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 		}
@@ -1639,7 +1639,7 @@ namespace SubtitleForm
 			int nCharStart = 0, nIndex = 0;
 			string newStr = "", strBuilder = "";
 
-			// The separators come from m_Delimeters, the last applied list, not from unsaved text
+			// The separators come from m_Delimiters, the last applied list, not from unsaved text
 			// in txtSeparator.
 			List<char> splitterList = this.GetDelimiterCharList();
 			string strTarget = text;
@@ -1673,7 +1673,7 @@ namespace SubtitleForm
 			// characters. For example, "%2C;" splits into "" and "2C;", which adds ';' and then
 			// the character with code 0x2C. The text before the first '%' is handled the same way,
 			// so it is read as a code without any '%'.
-			string[] strSeparator = m_Delimeters.Split("%".ToCharArray());
+			string[] strSeparator = m_Delimiters.Split("%".ToCharArray());
 			
 			int i = 0, k = 0;
 			char tmpInt = ' ';
