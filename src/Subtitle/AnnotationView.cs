@@ -62,7 +62,7 @@ namespace Subtitle {
       Graphics g = Graphics.FromImage(newBitmap);
 
       //create the grayscale ColorMatrix
-      System.Drawing.Imaging.ColorMatrix colorMatrix = new System.Drawing.Imaging.ColorMatrix(
+      ColorMatrix colorMatrix = new ColorMatrix(
          new float[][]
          {
               new float[] {0.8f, 0.8f, 0.8f, 0, 0},
@@ -146,7 +146,7 @@ namespace Subtitle {
         pnlIcoBG = new Panel();
         pnlBG.Controls.Add(pnlIcoBG);
         pnlIcoBG.Parent = pnlBG;
-        pnlIcoBG.Size = new Size(CONSTANT.COLWIDTH_ICON, 22);
+        pnlIcoBG.Size = new Size(CONSTANT.COLWIDTH_ICON, CONSTANT.VIEW_HEIGHT);
         pnlIcoBG.Location = new Point(txtText.Left + txtText.Width, chkSelect.Top);
         if (anno.ImageFile == null) {
           pnlIcoBG.BackColor = Color.Transparent;
@@ -185,8 +185,7 @@ namespace Subtitle {
         // and prompt allowed as input, empty places show as 0 and a typed 0 is accepted as a
         // digit. Overwrite mode lets digits replace in place.
         txtStart.Mask = "00:00:00,000";
-        longTimetoString(anno.StartPos);
-        txtStart.PromptChar = Convert.ToChar("0");
+        txtStart.PromptChar = '0';
         txtStart.AllowPromptAsInput = true;
         txtStart.InsertKeyMode = InsertKeyMode.Overwrite;
         txtStart.Text = longTimetoString(anno.StartPos);
@@ -203,7 +202,7 @@ namespace Subtitle {
         txtEnd.TabIndex = txtText.TabIndex + 2;
         txtEnd.GotFocus += new EventHandler(Control_GotFocus);
         txtEnd.Mask = "00:00:00,000";
-        txtEnd.PromptChar = Convert.ToChar("0");
+        txtEnd.PromptChar = '0';
         txtEnd.AllowPromptAsInput = true;
         txtEnd.InsertKeyMode = InsertKeyMode.Overwrite;
         txtEnd.KeyUp += new KeyEventHandler(timeInput_KeyUp);
@@ -231,8 +230,8 @@ namespace Subtitle {
         ttip.ShowAlways = true;
 
         anno.View = this;
-        txtDuration_TextChanged(null, null);
-        txtEnd.TextChanged += new EventHandler(txtDuration_TextChanged);
+        txtEnd_TextChanged(null, null);
+        txtEnd.TextChanged += new EventHandler(txtEnd_TextChanged);
       }
     }
 
@@ -311,10 +310,9 @@ namespace Subtitle {
 
     void picPlay_Click(object sender, EventArgs e) {
       Annotation anno = (Annotation)pnlBG.Tag;
-      // Play needs an end time that parses to non-zero. txtDuration_TextChanged uses the same test
+      // Play needs an end time that parses to non-zero. txtEnd_TextChanged uses the same test
       // for the icon.
-      bool b = SubtitleForm.EditorView.TimeStringToLong(txtEnd.Text) != 0;
-      if ((b) && (Delegate_PlayAnnotation_Handler != null)) {
+      if (SubtitleForm.EditorView.TimeStringToLong(txtEnd.Text) != 0 && Delegate_PlayAnnotation_Handler != null) {
         Delegate_PlayAnnotation_Handler(anno);
       }
     }
@@ -329,7 +327,7 @@ namespace Subtitle {
       Delegate_GotFocus_Handler(anno);
     }
 
-    void txtDuration_TextChanged(object sender, EventArgs e) {
+    void txtEnd_TextChanged(object sender, EventArgs e) {
       if (SubtitleForm.EditorView.TimeStringToLong(txtEnd.Text) != 0) {
         picPlay.Image = picPlayActive;
       } else {
@@ -381,7 +379,7 @@ namespace Subtitle {
     void timeInput_TypeValidationCompleted(object sender, TypeValidationEventArgs e) {
       MaskedTextBox mtb = (MaskedTextBox)sender;
       mtb.Text = mtb.Text.Trim();
-      int a = mtb.Text.IndexOf(Convert.ToChar(":")); // find first delimiter pos
+      int a = mtb.Text.IndexOf(':'); // find first delimiter pos
       if (mtb.Text.Substring(0, a).Trim().Length < 2) {
         e.Cancel = true;
       }
@@ -401,12 +399,6 @@ namespace Subtitle {
         // modifier bit takes the value past the char range, so the conversion throws and the catch
         // absorbs it.
         if (char.IsNumber(Convert.ToChar((int)e.KeyData))) {
-          string ss = mtb.Text;
-          ss = ss.Replace(" ", "0");
-          if (ss.Length < 9) {
-            ss = ss.PadRight(5, Convert.ToChar("0"));
-          }
-          string CSS = ss.Substring(ss.Length - 2, 1);
           Delegate_ContentChanged_Handler();
         } else if (e.KeyCode == Keys.Add) {
           long lTime = SubtitleForm.EditorView.TimeStringToLong(mtb.Text);
