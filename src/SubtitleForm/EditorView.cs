@@ -346,7 +346,6 @@ namespace SubtitleForm
 			if (anno.Index > 0)
 			{	//set end time of the previous annotation to current position
 				Annotation preAnno = (Annotation)Annotations[anno.Index - 1];
-				TimeStringToLong(preAnno.View.txtStart.Text);
 				preAnno.View.txtEnd.Text = preAnno.View.longTimetoString(position);
 			}
 			
@@ -622,7 +621,7 @@ namespace SubtitleForm
 		/// </summary>
 		private void view_Delegate_KeyDown_Handler(System.Windows.Forms.Keys key, string text, Annotation anno)
 		{	//process events in TextBox
-			Annotation newanno = new Annotation();
+			Annotation newanno;
 			
 			switch (key)
 			{
@@ -1168,7 +1167,7 @@ namespace SubtitleForm
 		    uistring = uistring.Replace(" ", "0");
 		    if (uistring.Length < 12)
 		    {	//pad right missing zeros
-			    uistring = uistring.PadRight(12, Convert.ToChar("0"));
+			    uistring = uistring.PadRight(12, '0');
 		    }
 		    if (uistring == null)
 		    {
@@ -1500,11 +1499,10 @@ namespace SubtitleForm
 			string SubRipFiles = LOCAL.GetString("dlgSubRipFiles","SubRip Files") + " (*.SRT;*)|*.SRT|" ;
 			string TxtFiles = LOCAL.GetString("dlgTextFiles","Text Files") + " (*.TXT;*.RTF;*)|*.TXT;*.RTF;";
 			string dFiles = SubRipFiles + TxtFiles;
-			string filename = "";
 
 			openFile.InitialDirectory = Subtitle.Settings.GetSubtitleFolder();
 			openFile.Title = LOCAL.GetString("dlgSelectSubtitleFile", "Select subtitle file");
-			openFile.FileName = filename;
+			openFile.FileName = "";
 			if (!OpenForSave)
 			{	//just one file, multiselect not allowed
 				((OpenFileDialog)openFile).Multiselect = false;
@@ -1529,11 +1527,10 @@ namespace SubtitleForm
 			OpenFileDialog openFile = new OpenFileDialog();
 			
 			string dscr = LOCAL.GetString("dlgImageFiles", "Image Files") + " (*.BMP;*.JPG;*.GIF;*.PNG;*.ICO)|*.BMP;*.JPG;*.GIF;*.PNG;*.ICO";
-			string filename = "";
 
 			openFile.InitialDirectory = Settings.GetImageFolder();			
 			openFile.Title = LOCAL.GetString("dlgSelectImageFile", "Select image file");
-			openFile.FileName = filename;
+			openFile.FileName = "";
 			openFile.Multiselect = false;
 			openFile.Filter = dscr;
 			openFile.CheckFileExists = true;
@@ -1642,9 +1639,8 @@ namespace SubtitleForm
 			// The separators come from m_Delimiters, the last applied list, not from unsaved text
 			// in txtSeparator.
 			List<char> splitterList = this.GetDelimiterCharList();
-			string strTarget = text;
 
-			foreach (char parse in strTarget.ToCharArray())
+			foreach (char parse in text)
 			{
 				if (splitterList.Contains(parse))
 				{
@@ -1673,10 +1669,10 @@ namespace SubtitleForm
 			// characters. For example, "%2C;" splits into "" and "2C;", which adds ';' and then
 			// the character with code 0x2C. The text before the first '%' is handled the same way,
 			// so it is read as a code without any '%'.
-			string[] strSeparator = m_Delimiters.Split("%".ToCharArray());
+			string[] strSeparator = m_Delimiters.Split('%');
 			
 			int i = 0, k = 0;
-			char tmpInt = ' ';
+			char literal = ' ';
 			for (i = 0; i < strSeparator.Length; i++)
 			{	
 				// Characters past the first two go into the list before the code itself, in their
@@ -1685,9 +1681,9 @@ namespace SubtitleForm
 				{	//add 'unofficial' characters inside % values					
 					for (k = 2; k < strSeparator[i].Length; k++)
 					{
-						tmpInt = Convert.ToChar(strSeparator[i][k]);
-						if (separators.Contains(tmpInt) == false)
-							separators.Add(tmpInt);
+						literal = strSeparator[i][k];
+						if (separators.Contains(literal) == false)
+							separators.Add(literal);
 					}
 			
 					//validate separator
@@ -1851,7 +1847,7 @@ namespace SubtitleForm
 	    List<IPlayerAnnotation> m_PlayerAnnotations = null;
 	    #endregion
 
-	    #region More Private stuff
+	    #region Public members
 
         public string Culture
         {
