@@ -141,8 +141,6 @@ namespace Subtitle {
       try {
         key = Registry.CurrentUser.OpenSubKey(REGISTRY_ROOTKEY, false);
         string name = (string)key.GetValue(REGISTRY_FIELD_FONTFAMILY);
-        key.Close();
-        key = Registry.CurrentUser.OpenSubKey(REGISTRY_ROOTKEY, false);
         float size = float.Parse(key.GetValue(REGISTRY_FIELD_FONTSIZE).ToString());
         key.Close();
         // A missing size value throws on ToString and also ends in the default font. So does a
