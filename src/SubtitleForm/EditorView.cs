@@ -1803,10 +1803,10 @@ namespace SubtitleForm
 		/// empty text never starts it. Refresh paints the label at once, before any following step
 		/// that holds the UI thread.
 		/// </summary>
-		private void WriteStatus(string Text, bool Hilight, bool bClearAutomaticly)
+		private void WriteStatus(string text, bool Hilight, bool bClearAutomaticly)
 		{	//show status text, highlighted errors in red
 			tmrStatus.Enabled = false;
-			lblStatus.Text = Text;
+			lblStatus.Text = text;
 			if (Hilight)
 			{
 				lblStatus.ForeColor = Color.Red;
